@@ -1,0 +1,64 @@
+using System;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+
+namespace APMPGUI {
+	/// <summary>
+	/// Holds one reference on the native owner from construction until Dispose; Dispose must run to
+	/// give it back, as no finalizer releases it.
+	/// </summary>
+	public class LSMessageFilter : IMessageFilter, IDisposable
+	{
+		private GUIDlgSafe FOwner;
+		private unsafe TLSOwner* m_pLSOwner;
+		public unsafe LSMessageFilter(TLSOwner* pLSOwner, GUIDlgSafe aOwner)
+		{
+			m_pLSOwner = pLSOwner;
+			if (m_pLSOwner != null)
+			{
+				Module1.rfv(m_pLSOwner);
+			}
+			FOwner = aOwner;
+		}
+
+		/// <summary>
+		/// Nulling the pointer makes a second Dispose call a no-op.
+		/// </summary>
+		private unsafe void ReleaseOwner()
+		{
+			if (m_pLSOwner != null)
+			{
+				Module1.rfw(m_pLSOwner);
+			}
+			this.m_pLSOwner = null;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual bool PreFilterMessage(ref Message m)
+		{
+			bool handled = false;
+			// Only message 2035 is consumed; all others pass on to normal dispatch.
+			if (m.Msg == 2035)
+			{
+				handled = true;
+				FOwner.DoShowNormal();
+			}
+			bool result = handled;
+			return result;
+		}
+
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				ReleaseOwner();
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+}
+}
