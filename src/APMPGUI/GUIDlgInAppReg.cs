@@ -425,6 +425,42 @@ namespace APMPGUI {
         this.Close();
       }
 
+      /// <summary>
+      /// The runtime checks the key and reports a refusal through the error handler; the dialog
+      /// stays open then.
+      /// </summary>
+      private unsafe void btnReg_Click(System.Object sender, System.EventArgs e)
+      {
+        if (Module1.CheckRegKey(m_pLSOwner, m_pProductID, edtKey.Text, m_pLSErrHandler))
+        {
+          this.DialogResult = DialogResult.OK;
+          this.Close();
+        }
+      }
+
+      private unsafe void btnShop_Click(System.Object sender, System.EventArgs e)
+      {
+        Module1.GoToInternet(m_pLSOwner, Module1.XLS_TXT_SHOPLINK(m_pLSOwner), false);
+      }
+
+      private unsafe void linkHomepage_Click(System.Object sender, System.EventArgs e)
+      {
+        Module1.GoToInternet(m_pLSOwner, Module1.XLS_TXT_HOMEPAGELINK(m_pLSOwner), false);
+      }
+
+      private unsafe void tbbtnDSGVO_Click(System.Object sender, System.EventArgs e)
+      {
+        Module1.GoToInternet(m_pLSOwner, Module1.XLS_TXT_DSGVOLINK(m_pLSOwner), false);
+      }
+
+      private void GUIDlgInAppReg_Activated(System.Object sender, System.EventArgs e)
+      {
+      }
+
+      private void GUIDlgInAppReg_FormClosing(System.Object sender, System.Windows.Forms.FormClosingEventArgs e)
+      {
+      }
+
       private unsafe void btnSupport_Click(System.Object sender, System.EventArgs e)
       {
         Module1.GoToInternet(m_pLSOwner, Module1.XLS_MAIL_Support(m_pLSOwner, null), false);

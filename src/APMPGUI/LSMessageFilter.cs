@@ -9,14 +9,14 @@ namespace APMPGUI {
 	/// </summary>
 	public class LSMessageFilter : IMessageFilter, IDisposable
 	{
-		private GUIDlgSafe FOwner;
+		private WaitFrm FOwner;
 		private unsafe TLSOwner* m_pLSOwner;
-		public unsafe LSMessageFilter(TLSOwner* pLSOwner, GUIDlgSafe aOwner)
+		public unsafe LSMessageFilter(TLSOwner* pLSOwner, WaitFrm aOwner)
 		{
 			m_pLSOwner = pLSOwner;
 			if (m_pLSOwner != null)
 			{
-				Module1.rfv(m_pLSOwner);
+				Module1.AddRefOwner(m_pLSOwner);
 			}
 			FOwner = aOwner;
 		}
@@ -28,7 +28,7 @@ namespace APMPGUI {
 		{
 			if (m_pLSOwner != null)
 			{
-				Module1.rfw(m_pLSOwner);
+				Module1.ReleaseOwner(m_pLSOwner);
 			}
 			this.m_pLSOwner = null;
 		}

@@ -38,6 +38,62 @@ namespace APMPGUI {
       private Point m_LocPoint = new Point(0, 0);
       private Color m_BackColor = System.Drawing.Color.Magenta;
       private Brush m_BrushColor = new SolidBrush(System.Drawing.Color.Magenta);
+      private const int XLSXWindowsAppOwner_UWM_ATIVATE_MSG = 2035;
+      private LSPreMessage m_pPreMessage = null;
+
+      /// <summary>
+      /// Takes its own reference on the owner and registers a message filter for itself;
+      /// FreeResources gives both back. pdwHandle points to the status word shared with the runtime.
+      /// </summary>
+      public unsafe WaitFrm(TLSOwner *pLSOwner, uint *pdwHandle)
+      {
+        this.m_pLSOwner = pLSOwner;
+        if (this.m_pLSOwner != null)
+            Module1.AddRefOwner(this.m_pLSOwner);
+        this.m_pdwHandle = pdwHandle;
+        this.m_pPreMessage = new LSPreMessage(pLSOwner, this);
+        Application.AddMessageFilter(this.m_pPreMessage);
+      }
+
+      /// <summary>
+      /// Each resource is given back and then cleared, so calling this again frees nothing twice.
+      /// </summary>
+      private unsafe void FreeResources() {
+          if (m_pPreMessage != null) {
+              Application.RemoveMessageFilter(m_pPreMessage);
+              m_pPreMessage.Dispose();
+          }
+          m_pPreMessage = null;
+
+          if (m_pLSOwner != null)
+              Module1.ReleaseOwner(m_pLSOwner);
+          m_pLSOwner = null;
+
+          if (components != null)
+              components.Dispose();
+      }
+
+      /// <summary>
+      /// Message 2035 asks the form to show normally and counts as handled; all others are not.
+      /// </summary>
+      public bool OnMsgApp(Message m)
+      {
+        if (m.Msg == XLSXWindowsAppOwner_UWM_ATIVATE_MSG)
+        {
+          this.DoShowNormal();
+          return true;
+        }
+        return false;
+      }
+
+      private void WaitFrm_Activated(object sender, System.EventArgs e)
+      {
+      }
+
+      private void TfrmDoCaller_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+      {
+      }
+
       private void InitializeComponent()
       {
         components = new System.ComponentModel.Container();
@@ -319,6 +375,16 @@ public class tag_TAPMLSCertItem : System.Object
 
 public partial class TAPMLSCertItem : tag_TAPMLSCertItem, IDisposable
 {
+
+    /// <summary>
+    /// Clearing the pointer after the free means a second call frees nothing.
+    /// </summary>
+    private unsafe void FreeResources()
+    {
+        if (pLSCertItem != null)
+            Module1.delete((void*)pLSCertItem, (ulong)sizeof(TLSCertItem));
+        pLSCertItem = null;
+    }
 
     protected virtual void Dispose(bool disposing)
     {
