@@ -38,8 +38,8 @@ public unsafe class RegistrationDialogTests : IDisposable
 
     private static ToolStripItem Item(Form dlg, string name)
     {
-        ToolStripDropDownButton menu = (ToolStripDropDownButton)Find<ToolStrip>(dlg, "toolStripTools").Items["toolStripDropDownMenu"];
-        return Find<ToolStrip>(dlg, "toolStripTools").Items[name] ?? menu.DropDownItems[name];
+        ToolStrip strip = Find<ToolStrip>(dlg, "toolStripTools");
+        return strip.Items[name] ?? ((ToolStripDropDownButton)strip.Items["toolStripDropDownMenu"]).DropDownItems[name];
     }
 
     [Fact]
