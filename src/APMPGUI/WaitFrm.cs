@@ -90,7 +90,7 @@ namespace APMPGUI {
       {
       }
 
-      private void TfrmDoCaller_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+      private void WaitFrm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
       {
       }
 
@@ -149,9 +149,9 @@ namespace APMPGUI {
         this.Deactivate += new System.EventHandler(this.WaitFrm_Deactivate);
         this.Load += new System.EventHandler(this.WaitFrm_Load);
         this.Paint += new System.Windows.Forms.PaintEventHandler(this.WaitFrm_Paint);
-        this.Shown += new System.EventHandler(this.TfrmDoCaller_Shown);
+        this.Shown += new System.EventHandler(this.WaitFrm_Shown);
         this.Activated += new System.EventHandler(this.WaitFrm_Activated);
-        this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.TfrmDoCaller_FormClosing);
+        this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.WaitFrm_FormClosing);
         this.pnlMain.ResumeLayout(false);
         ((System.ComponentModel.ISupportInitialize) (this.pictureBoxLeft)).EndInit();
         ((System.ComponentModel.ISupportInitialize) (this.pictureBoxRight)).EndInit();
@@ -210,7 +210,7 @@ namespace APMPGUI {
       /// Fixes the height at 26 and sizes the width from the label's natural text width, with a
       /// 140-pixel minimum. For example, a 90-pixel text gives 140 plus both picture widths.
       /// </summary>
-      private void TfrmDoCaller_Shown(System.Object sender, System.EventArgs e) 
+      private void WaitFrm_Shown(System.Object sender, System.EventArgs e) 
       {
         this.Height = 26;
         
