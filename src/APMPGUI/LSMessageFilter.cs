@@ -38,7 +38,7 @@ namespace APMPGUI {
 		{
 			bool handled = false;
 			// Only message 2035 is consumed; all others pass on to normal dispatch.
-			if (m.Msg == 2035)
+			if (m.Msg == LSPreMessage.XLSXWindowsAppOwner_UWM_ACTIVATE_MSG)
 			{
 				handled = true;
 				FOwner.DoShowNormal();

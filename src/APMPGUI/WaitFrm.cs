@@ -38,7 +38,6 @@ namespace APMPGUI {
       private Point m_LocPoint = new Point(0, 0);
       private Color m_BackColor = System.Drawing.Color.Magenta;
       private Brush m_BrushColor = new SolidBrush(System.Drawing.Color.Magenta);
-      private const int XLSXWindowsAppOwner_UWM_ATIVATE_MSG = 2035;
       private LSPreMessage m_pPreMessage = null;
 
       /// <summary>
@@ -78,7 +77,7 @@ namespace APMPGUI {
       /// </summary>
       public bool OnMsgApp(Message m)
       {
-        if (m.Msg == XLSXWindowsAppOwner_UWM_ATIVATE_MSG)
+        if (m.Msg == LSPreMessage.XLSXWindowsAppOwner_UWM_ACTIVATE_MSG)
         {
           this.DoShowNormal();
           return true;
@@ -415,7 +414,7 @@ namespace APMPGUI {
     /// #Description: An internal filter class for intercepting and taking action on Application messages.
     public class LSPreMessage : IMessageFilter, IDisposable
     {
-        private const int XLSXWindowsAppOwner_UWM_ATIVATE_MSG = 2035;
+        internal const int XLSXWindowsAppOwner_UWM_ACTIVATE_MSG = 2035;
 
         private unsafe TLSOwner *m_pLSOwner = null;
         private WaitFrm  m_pOwner = null;
@@ -447,7 +446,7 @@ namespace APMPGUI {
           // Returning true swallows the message, so only message 2035 is kept from the application
           // and it asks the form to show normally.
           bool tLSResult = false;
-          if (m.Msg == XLSXWindowsAppOwner_UWM_ATIVATE_MSG) 
+          if (m.Msg == XLSXWindowsAppOwner_UWM_ACTIVATE_MSG) 
           {
             tLSResult = true;
             this.m_pOwner.DoShowNormal();
