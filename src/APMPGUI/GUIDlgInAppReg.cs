@@ -30,11 +30,11 @@ namespace APMPGUI {
         /// </summary>
         private unsafe void FreeResources() {
             if (m_pProductID != null)
-                Module1.ReleaseString((void*)m_pProductID);
+                Module1.ReleaseString(m_pProductID);
             m_pProductID = null;
             
             if (m_pUsrNam != null)
-                Module1.ReleaseString((void*)m_pUsrNam);
+                Module1.ReleaseString(m_pUsrNam);
             m_pUsrNam = null;
             
             if (m_pLSOwner != null)
@@ -46,11 +46,11 @@ namespace APMPGUI {
             m_pLSFile = null;
             
             if (m_pLSUserConfig != null)
-                Module1.delete((void*)m_pLSUserConfig, 728ul);
+                Module1.delete(m_pLSUserConfig, 728ul);
             m_pLSUserConfig = null;
             
             if (m_pLSSkin != null)
-                Module1.delete((void*)m_pLSSkin, 200ul);
+                Module1.delete(m_pLSSkin, 200ul);
             m_pLSSkin = null;
 
             if (components != null) 
@@ -323,8 +323,7 @@ namespace APMPGUI {
           tLSResult = false;
         }
 
-        bool bResult = tLSResult;
-        return bResult;
+        return tLSResult;
       }
       
       #region Events things

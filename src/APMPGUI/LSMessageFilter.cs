@@ -43,8 +43,7 @@ namespace APMPGUI {
 				handled = true;
 				FOwner.DoShowNormal();
 			}
-			bool result = handled;
-			return result;
+			return handled;
 		}
 
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

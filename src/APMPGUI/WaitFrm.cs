@@ -33,7 +33,7 @@ namespace APMPGUI {
       private uint m_dwValue = 0;
       private int m_TextLen = 0;
       private int m_TextXPos = 0;
-      private float m_TextSize = (float) 0.0;
+      private float m_TextSize = 0.0f;
       private bool m_bLocPointValid = false;
       private Point m_LocPoint = new Point(0, 0);
       private Color m_BackColor = System.Drawing.Color.Magenta;
@@ -170,8 +170,7 @@ namespace APMPGUI {
 
       public bool DoShowNormal()
       {
-        bool tLSResult = true;
-        return tLSResult;
+        return true;
       }
 
       /// <summary>
@@ -188,8 +187,7 @@ namespace APMPGUI {
           tLSResult = false;
         }
 
-        bool bResult = tLSResult;
-        return bResult;
+        return tLSResult;
       }
       
       /// <summary>
@@ -381,7 +379,7 @@ public partial class TAPMLSCertItem : tag_TAPMLSCertItem, IDisposable
     private unsafe void FreeResources()
     {
         if (pLSCertItem != null)
-            Module1.delete((void*)pLSCertItem, (ulong)sizeof(TLSCertItem));
+            Module1.delete(pLSCertItem, (ulong)sizeof(TLSCertItem));
         pLSCertItem = null;
     }
 
