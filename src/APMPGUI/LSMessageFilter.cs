@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 
 namespace APMPGUI {
 	/// <summary>
@@ -33,7 +32,6 @@ namespace APMPGUI {
 			this.m_pLSOwner = null;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual bool PreFilterMessage(ref Message m)
 		{
 			bool handled = false;
@@ -46,7 +44,7 @@ namespace APMPGUI {
 			return handled;
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
